@@ -129,6 +129,7 @@ public class UILottery : MonoBehaviour
     /// </summary>
     public void ShowNewSkill(int skillId)
     {
+        this.skillId = skillId;
         TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState[skillId] = 1;
         TSingleton<Global>.Singleton.m_SaveManager.playerData.skillLevel[skillId] = 1;
         TSingleton<Global>.Singleton.m_SaveManager.SaveData();
@@ -387,7 +388,7 @@ public class UILottery : MonoBehaviour
         foreach (KeyValuePair<int, SkillConfig> skill in TSingleton<Global>.Singleton.m_ConfigManager.skillConfigs)
         {
             currentWeight += (int)skill.Value.luckyWeight;
-            if (m_rolled <= currentWeight)
+            if (m_rolled < currentWeight)
             {
                 skillId = skill.Key;
                 break;
