@@ -198,7 +198,8 @@ public class UILottery : MonoBehaviour
         skillImage.sprite = Resources.Load<Sprite>("Skill/little/pic_skill_" + skillId);
 
         skillLevelUp.sprite = Resources.Load<Sprite>("Skill/little/pic_skill_" + skillId);
-        // The level is raised before the label reads it, so the label shows the new level.
+        // Whether the skill was already at max is read before the level-up; the label then shows the new level.
+        bool levelMax = TSingleton<Global>.Singleton.m_SaveManager.IsSkillLevelMax(skillId);
         TSingleton<Global>.Singleton.m_SaveManager.SkillLevelUp(skillId, 1);
         skillLevel.text = "LV." + TSingleton<Global>.Singleton.m_SaveManager.GetSkillLevel(skillId);
         gameObject.SetActive(true);
@@ -255,8 +256,8 @@ public class UILottery : MonoBehaviour
         DOVirtual.DelayedCall(1.8f, delegate
         {
             skillArrow.gameObject.SetActive(true);
-            // At max level, coins are shown and credited in place of the level-up icon.
-            if (TSingleton<Global>.Singleton.m_SaveManager.IsSkillLevelMax(skillId))
+            // If the skill was already at max level, coins are shown and credited in place of the level-up icon.
+            if (levelMax)
             {
                 skillLevelUp.gameObject.SetActive(false);
                 skillCoin.gameObject.SetActive(true);

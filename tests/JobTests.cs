@@ -177,6 +177,14 @@ public class JobTests
         Assert.Equal(0, Saved().coin);
         foreach (int id in Data.skillState.Keys.ToList())
         {
+            Data.skillLevel[id] = 2;
+        }
+        Scene.Do("skill");
+        Scene.Wait(2);
+        Assert.Equal(0, Saved().coin);
+        Assert.False(Shown("SkillCoin"));
+        foreach (int id in Data.skillState.Keys.ToList())
+        {
             Data.skillLevel[id] = 3;
         }
         Scene.Do("skill");
