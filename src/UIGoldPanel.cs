@@ -50,7 +50,7 @@ public class UIGoldPanel : MonoBehaviour
 
     void UICoinShow(object t)
     {
-        if (!transform.gameObject.activeSelf)
+        if (!gameObject.activeSelf)
         {
             return;
         }
@@ -62,8 +62,7 @@ public class UIGoldPanel : MonoBehaviour
     /// </summary>
     void OnCoinChangeAnimation(object pram)
     {
-        float[] prams;
-        prams = (float[])pram;
+        float[] prams = (float[])pram;
         Vector3 pos = new Vector3(prams[1], prams[2]);
         for (int i = 0; i < Mathf.Min(20, (int)prams[0]); i++)
         {
@@ -82,18 +81,18 @@ public class UIGoldPanel : MonoBehaviour
 
             // The flight starts 0.4 to 0.7 s after spawn, so it never begins before the 0.4 s
             // burst move ends. Spin and flight share this delay.
-            float delay2 = Random.Range(0.4f, 0.7f);
+            float flightDelay = Random.Range(0.4f, 0.7f);
             coin.transform
                 .DOBlendableLocalRotateBy(new Vector3(0, 0, Random.Range(0, 100) >= 50 ? 360 : -360), 0.7f, RotateMode.FastBeyond360)
-                .SetDelay(delay2)
+                .SetDelay(flightDelay)
                 .SetEase(Ease.OutQuad);
             coin.transform
                 .DOMove(coinObj.transform.position, 0.7f)
-                .SetDelay(delay2)
+                .SetDelay(flightDelay)
                 .SetEase(Ease.OutQuad);
             // Returns the coin to the pool when its 0.7 s flight ends. For example, a delay of
             // 0.55 returns it at 1.25 s.
-            DOVirtual.DelayedCall(0.7f + delay2, delegate
+            DOVirtual.DelayedCall(0.7f + flightDelay, delegate
             {
                 TSingleton<PrefabPoolManager>.Singleton.DespawnObject(coin, PREFAB_TYPE.EFFECT);
             });
@@ -120,10 +119,10 @@ public class UIGoldPanel : MonoBehaviour
             .SetDelay(0.07f);
         // The flight starts at 0.15 s while the scale settle still runs. The move and scale tweens
         // drive different properties, so they overlap without conflict.
-        float delay2 = 0.15f;
+        float flightDelay = 0.15f;
         coin.transform
             .DOMove(coinObj.transform.position, 0.7f)
-            .SetDelay(delay2)
+            .SetDelay(flightDelay)
             .SetEase(Ease.OutQuad);
 
         GameObject effect = TSingleton<PrefabPoolManager>.Singleton.SpawnObject("skillball_boom", PREFAB_TYPE.EFFECT);
@@ -132,7 +131,7 @@ public class UIGoldPanel : MonoBehaviour
 
         // The coin and the burst effect go back to the pool together at 0.85 s, when the flight
         // ends.
-        DOVirtual.DelayedCall(0.7f + delay2, delegate
+        DOVirtual.DelayedCall(0.7f + flightDelay, delegate
         {
             TSingleton<PrefabPoolManager>.Singleton.DespawnObject(coin, PREFAB_TYPE.EFFECT);
             TSingleton<PrefabPoolManager>.Singleton.DespawnObject(effect, PREFAB_TYPE.EFFECT);
