@@ -384,12 +384,12 @@ public class UILottery : MonoBehaviour
         {
             totalWeight += skill.Value.luckyWeight;
         }
-        int m_rolled = UnityEngine.Random.Range(0, (int)totalWeight);
+        int rolled = UnityEngine.Random.Range(0, (int)totalWeight);
         int currentWeight = 0;
         foreach (KeyValuePair<int, SkillConfig> skill in TSingleton<Global>.Singleton.m_ConfigManager.skillConfigs)
         {
             currentWeight += (int)skill.Value.luckyWeight;
-            if (m_rolled < currentWeight)
+            if (rolled < currentWeight)
             {
                 skillId = skill.Key;
                 break;
